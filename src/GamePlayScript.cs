@@ -148,7 +148,9 @@ public class GamePlayScript : MonoBehaviour {
 
       Time.timeScale = 0.5f;
 
-      Invoke("ShowCompleteFun",1.5f);
+      // FinishLevel runs every frame until ShowCompleteFun, so it is queued only once.
+      if (!IsInvoking("ShowCompleteFun"))
+         Invoke("ShowCompleteFun",1.5f);
    }
 
    public void BrakeButtonPress()

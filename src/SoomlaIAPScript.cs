@@ -24,6 +24,12 @@ public class SoomlaIAPScript : MonoBehaviour, IStoreAssets {
 	public static VirtualCurrencyPack COINS10 = new VirtualCurrencyPack("10 Pack", "10 coins", COINS_PACK10_ID, 10, COINS_ID, new PurchaseWithMarket("com.game.pack10",0.99));
 
 	#endregion
+
+	// Hands this catalogue to the store, which registers each item.
+	void Start () {
+		SoomlaStore.Initialize(this);
+	}
+
 	/// <summary>
 	/// Soomla reads this number to detect a changed catalogue, so raise it whenever the items
 	/// change.
