@@ -211,7 +211,7 @@ namespace UnityEngine
 		bool on = true;
 		internal bool awake, started;
 
-		internal bool live => on && awake && gameObject.activeInHierarchy && Engine.objects.Contains(gameObject);
+		internal bool live => on && awake && gameObject.activeInHierarchy;
 
 		public bool enabled
 		{
