@@ -201,10 +201,10 @@ public class GamePlayScript : MonoBehaviour {
          FinishLevel();
       }
          
-      // The plane button (GameButtons[0]) is shown only at 20 or more and only while the car, not
-      // the plane, is active.
+      // The plane button (GameButtons[0]) is shown only at 20 or more, only while the car, not
+      // the plane, is active, and not once the level has ended.
       car_speed = PlayerPrefs.GetFloat("BusSpeed");
-      if (car_speed >= 20.0f && activePlane) 
+      if (car_speed >= 20.0f && activePlane && !isGameComplete) 
       {
          GameButtons[0].SetActive(true);
       }
