@@ -95,7 +95,7 @@ public class GamePlayScript : MonoBehaviour {
    {
 	   // Loads the level environment from Resources before any Start runs, so objects found by
 	   // name later can exist.
-	   GameObject level = Instantiate(Resources.Load("car flying env",typeof(GameObject))) as GameObject;
+	   Instantiate(Resources.Load("car flying env",typeof(GameObject)));
    }
 
    // Use this for initialization
