@@ -217,7 +217,7 @@ public class GamePlayScript : MonoBehaviour {
       // to rotate.
       if(isLeft)
       {
-         print("here : "+ Car.gameObject.tag);
+         print("here : "+ Car.tag);
          Car.transform.localEulerAngles 
             = new Vector3(Car.transform.localEulerAngles.x, Car.transform.localEulerAngles.y - (Time.deltaTime * 30f), Car.transform.localEulerAngles.z);
       }
